@@ -153,6 +153,7 @@ namespace Arkanoid_1._0
             messageLbl.Text = "You Win";
             messageLbl.ForeColor = Color.Green;
             messageLbl.Left = 140;
+            gameTimer.Enabled = false;
         }
 
         private void headpiece_Click(object sender, EventArgs e)
