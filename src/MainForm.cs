@@ -162,6 +162,7 @@ namespace Arkanoid_1._0
             rightBtn.Visible = true;
             leftBtn.Visible = true;
             platform.Visible = true;
+            platform.Enabled = false;
             ball.Visible = true;
 
             health1.Visible = true;
