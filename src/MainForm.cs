@@ -28,17 +28,17 @@ namespace Arkanoid_1._0
         {
             MoveBall();
 
-            bool counter = true;
+            bool allBricksBroken = true;
 
             for (int i = 0; i < bricks.Length; i++)
             {
                 if (bricks[i].Visible == true)
                 {
-                    counter = false;
+                    allBricksBroken = false;
                 }
             }
 
-            if (counter == true)
+            if (allBricksBroken == true)
             {
                 YouWin();
             }
