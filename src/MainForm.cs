@@ -59,9 +59,7 @@ namespace Arkanoid_1._0
             {
                 if (messageLbl.Visible == false)
                 {
-                    {
-                        ballYR = -2;
-                    }
+                    ballYR = -2;
                 }
             }
             // A miss happens once the ball passes three ball-heights above the form's bottom.
